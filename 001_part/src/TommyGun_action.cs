@@ -364,9 +364,8 @@ public class TommyGun_action : MonoBehaviour {
 				StartCoroutine(exitShell());
 			}
 			P5 += Time.deltaTime*36;
-			targetPos4=Mathf.Lerp(Actuator.localPosition.z, targetPos4, P5);
 			Vector3 T4 = Actuator.localPosition;
-			T4.z=targetPos4;
+			T4.z=Mathf.Lerp(Actuator.localPosition.z, targetPos4, P5);
 			Actuator.localPosition=T4;
 			
 			if(rpmCount==0) {//cease Fire
@@ -416,15 +415,13 @@ public class TommyGun_action : MonoBehaviour {
 			if(mountMagazine==true) {
 				P1 += Time.deltaTime/1.6f;
 				if(DrumMagazine==tr) {
-					targetPos1=Mathf.Lerp(Magazine.localPosition.x, targetPos1, P1);
 					Vector3 T1 = Magazine.localPosition;
-					T1.x=targetPos1;
+					T1.x=Mathf.Lerp(Magazine.localPosition.x, targetPos1, P1);
 					Magazine.localPosition=T1;
 				}
 				else {
-					targetPos1=Mathf.Lerp(Magazine.localPosition.y, targetPos1, P1);
 					Vector3 T1 = Magazine.localPosition;
-					T1.y=targetPos1;
+					T1.y=Mathf.Lerp(Magazine.localPosition.y, targetPos1, P1);
 					Magazine.localPosition=T1;
 				}
 			}
@@ -434,9 +431,8 @@ public class TommyGun_action : MonoBehaviour {
 		else fixedstockIsMounted=false;
 		if(mountFixedStock==true) {
 			P2 += Time.deltaTime;
-			targetPos2=Mathf.Lerp(FixedStock.localPosition.z, targetPos2, P2);
 			Vector3 T2 = FixedStock.localPosition;
-			T2.z=targetPos2;
+			T2.z=Mathf.Lerp(FixedStock.localPosition.z, targetPos2, P2);
 			FixedStock.localPosition=T2;
 		}
 		
@@ -444,25 +440,22 @@ public class TommyGun_action : MonoBehaviour {
 		else handgripIsMounted=false;
 		if(mountHandGripZ==true) {
 			P3 += Time.deltaTime;
-			targetPos3=Mathf.Lerp(HandGrip.localPosition.z, targetPos3, P3);
 			Vector3 T3 = HandGrip.localPosition;
-			T3.z=targetPos3;
+			T3.z=Mathf.Lerp(HandGrip.localPosition.z, targetPos3, P3);
 			HandGrip.localPosition=T3;
 		}
 		if(mountHandGripY==true) {
 			P3 += Time.deltaTime;
-			targetPos3B=Mathf.Lerp(HandGrip.localPosition.y, targetPos3B, P3);
 			Vector3 T3 = HandGrip.localPosition;
-			T3.y=targetPos3B;
+			T3.y=Mathf.Lerp(HandGrip.localPosition.y, targetPos3B, P3);
 			HandGrip.localPosition=T3;
 		}
 		
 		//Sight
 		if(mountSight==true) {
 			P4 += Time.deltaTime;
-			targetRotation=Mathf.Lerp(RearSight.localEulerAngles.x, targetRotation, P4);
 			Vector3 T4 = RearSight.localEulerAngles;
-			T4.x=targetRotation;
+			T4.x=Mathf.Lerp(RearSight.localEulerAngles.x, targetRotation, P4);
 			RearSight.localEulerAngles=T4;
 		}
 		
@@ -493,9 +486,8 @@ public class TommyGun_action : MonoBehaviour {
 				P5Speed=10f;
 			}
 			P5 += Time.deltaTime*P5Speed;
-			targetPos4=Mathf.Lerp(Actuator.localPosition.z, targetPos4, P5);
 			Vector3 T7 = Actuator.localPosition;
-			T7.z=targetPos4;
+			T7.z=Mathf.Lerp(Actuator.localPosition.z, targetPos4, P5);
 			Actuator.localPosition=T7;
 		}
 		
@@ -570,11 +562,10 @@ public class TommyGun_action : MonoBehaviour {
 		barrelSmoke.enableEmission=true;
 		barrelSpark.enableEmission=true;
 		gunSmoke.enableEmission=true;
+		DemoControls.allShots+=1;
 		yield return new WaitForEndOfFrame();
 		gunSmoke.enableEmission=false;
 		barrelSmoke.enableEmission=false;
 		barrelSpark.enableEmission=false;
-		
-		DemoControls.allShots+=1;
 	}
 }

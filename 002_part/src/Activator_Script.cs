@@ -55,14 +55,14 @@ public class Activator_Script : MonoBehaviour {
                     PistolScript selScript = GetComponent<PistolScript>();
                     if (selScript.enabled == true)
                     {
+                        // Blanks both HUD texts once, in the frame this weapon is deselected.
+                        Text ammo_print = GameObject.FindGameObjectWithTag("AmmoHUD").GetComponent<Text>();
+                        Text reloadtext = GameObject.FindGameObjectWithTag("ReloadHUD").GetComponent<Text>();
+                        reloadtext.text = string.Empty;
+                        ammo_print.text = string.Empty;
                     }
                     selScript.enabled = false;
                     justenabled = true;
-                    // Each deselected weapon blanks both HUD texts every frame.
-                    Text ammo_print = GameObject.FindGameObjectWithTag("AmmoHUD").GetComponent<Text>();
-                    Text reloadtext = GameObject.FindGameObjectWithTag("ReloadHUD").GetComponent<Text>();
-                    reloadtext.text = string.Empty;
-                    ammo_print.text = string.Empty;
                     // Parks the weapon far below the scene instead of disabling the object, so
                     // this Update keeps running and can reselect it.
                     transform.position = new Vector3(0.0f, -100.0f, 0.0f);

@@ -49,8 +49,8 @@ public class Health_Scr : MonoBehaviour {
 	{
 		if (other.transform.tag == "Health")
 		{
-			// A pickup is left in place while health is exactly 100.
-			if (health != 100)
+			// A pickup is left in place while health is 100 or more.
+			if (health < 100)
 			{
 				Destroy(other.gameObject);
 				health = 100;

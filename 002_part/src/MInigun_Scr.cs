@@ -84,9 +84,7 @@ public class MInigun_Scr : MonoBehaviour {
 						
 						if (hit.transform.tag == "Player")
 						{
-							// Damage scales with frame time: at 60 fps one hit removes about 8.3
-							// health.
-							scr.health -= 500*Time.deltaTime;
+							scr.health -= damage;
 							Camera.main.fieldOfView = 80;
 						}
 

@@ -17,6 +17,7 @@ public class MoveScr : MonoBehaviour {
 	
 		// Requires at least one entry in targets.
 		target = targets [0];
+		prevpos = transform.position;
 	}
 	
 	// Update is called once per frame
@@ -39,7 +40,7 @@ public class MoveScr : MonoBehaviour {
 		// speed is a distance per frame, not per second.
 		transform.position = Vector3.MoveTowards (transform.position, target.position, speed);
 
-		// Displacement this frame; prevpos starts at zero, so the first value equals the position.
+		// Displacement this frame.
 		movevect = transform.position - prevpos;
 
 		prevpos = transform.position;

@@ -1,0 +1,101 @@
+// The start: plays the host's part in place of the Unity engine. It registers the scenes, steps
+// the frames, gives the input and prints what the GUI and the HUD show as a short session goes by.
+using System;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+
+public static class Program
+{
+	static void Step(int frames = 1) => Engine.Step(frames);
+
+	static void Click(string button)
+	{
+		Engine.clicks.Add(button);
+		Step();
+	}
+
+	static void Hold(KeyCode key, int frames)
+	{
+		Engine.keys.Add(key);
+		Step(frames);
+		Engine.keys.Remove(key);
+		Step();
+	}
+
+	static void ClickOn(Transform part)
+	{
+		Input.mousePosition = Camera.main.WorldToScreenPoint(part.position);
+		Engine.buttons.Add(0);
+		Step();
+		Engine.buttons.Remove(0);
+		Step(90);
+	}
+
+	static string Hud(string tag) => GameObject.FindWithTag(tag).GetComponent<Text>().text;
+
+	public static void Main()
+	{
+		Engine.Reset();
+		Scenes.Register();
+
+		Console.WriteLine("== Gun demo ==");
+		Engine.Load("GunDemo");
+		Step();
+		Click("Chicago Typewriter");
+		Step();
+		GUIText Text(string name) => GameObject.Find(name).GetComponent<GUIText>();
+		Console.WriteLine($"Gun: {Text("Name").text} ({Text("Title").text}), rounds {Text("Rounds").text}");
+		Click(">>> ACTION MODE");
+		Input.mousePosition = new Vector3(Screen.width / 2, Screen.height / 2, 0);
+		Step(30);
+		Hold(KeyCode.Space, 20);
+		Step(10);
+		Console.WriteLine($"After a burst: rounds {Text("Rounds").text}, {Text("Accuracy").text}");
+		Console.WriteLine(Text("ReactionTime").text.TrimEnd());
+		Click("MAINTENANCE <<<");
+		Step(30);
+		TommyGun_action gun = GameObject.FindWithTag("MainCamSlot") ? GameObject.Find("Chicago Typewriter(Clone)").GetComponent<TommyGun_action>() : null;
+		ClickOn(gun.Magazine);
+		Console.WriteLine($"Magazine clicked off: mounted {gun.magazineIsMounted}");
+		ClickOn(gun.Magazine);
+		Console.WriteLine($"Magazine clicked on: mounted {gun.magazineIsMounted}, rounds {Text("Rounds").text}");
+
+		Console.WriteLine("== Shark game ==");
+		Engine.Load("MenuScene");
+		Step();
+		GameObject.Find("Menu").GetComponent<MenuScr>().NewGame();
+		Step(2);
+		Console.WriteLine($"Level: {Application.loadedLevelName}");
+		Transform player = GameObject.FindWithTag("Player").transform;
+		player.position = new Vector3(-2, 1, 2);
+		Hold(KeyCode.E, 1);
+		Step();
+		Console.WriteLine($"HUD: {Hud("AlertTex")} | {Hud("AmmoHUD")}");
+		Transform cam = Camera.main.transform, shark = GameObject.Find("Shark").transform, muzzle = GameObject.FindWithTag("Pistol").GetComponent<PistolScript>().sphere;
+		for (int shot = 0; shot < 20 && shark; shot++)
+		{
+			for (int aim = 0; aim < 3; aim++) cam.rotation = Quaternion.LookRotation(shark.position - muzzle.position);
+			Engine.buttons.Add(0);
+			Step();
+			Engine.buttons.Remove(0);
+			Step(10);
+			Console.WriteLine($"Shot {shot + 1}: HUD {Hud("AmmoHUD")}, shark {(shark ? "health " + shark.GetComponent<SharkScript>().health : "dead")}");
+		}
+		Text alert = GameObject.FindWithTag("AlertTex").GetComponent<Text>();
+		while (Application.loadedLevelName == "Scene9")
+		{
+			player.position += new Vector3(0, 0, 0.5f);
+			Step();
+		}
+		Console.WriteLine($"Checkpoint: {alert.text}; now in {Application.loadedLevelName}");
+		Step(2);
+		foreach (string tag in new[] { "Pistol", "AK" })
+		{
+			PistolScript restored = GameObject.FindWithTag(tag).GetComponent<PistolScript>();
+			Console.WriteLine($"Restored {restored.gunname}: {restored.ammo}/{restored.totalammo}");
+		}
+		WeaponInventory inventory = GameObject.FindWithTag("Gun_Save").GetComponent<WeaponInventory>();
+		Console.WriteLine($"Restored inventory: [{string.Join(", ", inventory.inventory)}], selected {inventory.GunSel}; HUD {Hud("AmmoHUD")}");
+	}
+}
