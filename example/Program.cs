@@ -4,36 +4,10 @@ using System;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
+using static Host;
 
 public static class Program
 {
-	static void Step(int frames = 1) => Engine.Step(frames);
-
-	static void Click(string button)
-	{
-		Engine.clicks.Add(button);
-		Step();
-	}
-
-	static void Hold(KeyCode key, int frames)
-	{
-		Engine.keys.Add(key);
-		Step(frames);
-		Engine.keys.Remove(key);
-		Step();
-	}
-
-	static void ClickOn(Transform part)
-	{
-		Input.mousePosition = Camera.main.WorldToScreenPoint(part.position);
-		Engine.buttons.Add(0);
-		Step();
-		Engine.buttons.Remove(0);
-		Step(90);
-	}
-
-	static string Hud(string tag) => GameObject.FindWithTag(tag).GetComponent<Text>().text;
-
 	public static void Main()
 	{
 		Engine.Reset();
@@ -44,7 +18,7 @@ public static class Program
 		Step();
 		Click("Chicago Typewriter");
 		Step();
-		GUIText Text(string name) => GameObject.Find(name).GetComponent<GUIText>();
+		GUIText Text(string name) => Find<GUIText>(name);
 		Console.WriteLine($"Gun: {Text("Name").text} ({Text("Title").text}), rounds {Text("Rounds").text}");
 		Click(">>> ACTION MODE");
 		Input.mousePosition = new Vector3(Screen.width / 2, Screen.height / 2, 0);
@@ -55,7 +29,7 @@ public static class Program
 		Console.WriteLine(Text("ReactionTime").text.TrimEnd());
 		Click("MAINTENANCE <<<");
 		Step(30);
-		TommyGun_action gun = GameObject.FindWithTag("MainCamSlot") ? GameObject.Find("Chicago Typewriter(Clone)").GetComponent<TommyGun_action>() : null;
+		TommyGun_action gun = Find<TommyGun_action>("Chicago Typewriter(Clone)");
 		ClickOn(gun.Magazine);
 		Console.WriteLine($"Magazine clicked off: mounted {gun.magazineIsMounted}");
 		ClickOn(gun.Magazine);
