@@ -272,7 +272,7 @@ public static class Scenes
 		Tank_Scr tank = Make("HeldTank", cam).AddComponent<Tank_Scr>();
 		tank.gameObject.AddComponent<Renderer>().enabled = false;
 		(tank.parent, tank.point1, tank.point2, tank.pointmake) = (cam, Make("TankUp", cam, 0.3f, -0.3f, 0.6f).transform,
-			Make("TankDown", cam, 0.3f, -2, 0.6f).transform, Make("TankThrow", cam, 0, 0, 1.2f).transform);
+			Make("TankDown", cam, 0.3f, -2, 0.6f).transform, Make("TankThrow", cam, 0, 0, 2.5f).transform);
 		tank.tank_rigid = Body("ThrownTank").transform;
 		tank.tank_rigid.tag = "Tank";
 		Box(tank.tank_rigid.gameObject, 0.5f, 1, 0.5f);
@@ -321,7 +321,7 @@ public static class Scenes
 		script.chunks = Blank("Chunks");
 		for (int i = 0; i < 3; i++)
 		{
-			GameObject chunk = Make("Chunk", script.chunks, i * 0.3f - 0.3f, 0, 0);
+			GameObject chunk = Make("Chunk", script.chunks, i * 0.3f - 0.3f, 0, 0, "Chunk");
 			chunk.AddComponent<Rigidbody>();
 			chunk.AddComponent<Chunk_Scr>();
 		}

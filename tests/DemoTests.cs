@@ -7,9 +7,10 @@ public class DemoTests : Session
 {
 	TommyGun_action gun;
 
-	void Demo(string button = null)
+	void Demo(string button = null, System.Action setup = null)
 	{
 		Engine.Load("GunDemo");
+		setup?.Invoke();
 		Step();
 		if (button != null) Click(button);
 		Step();
@@ -241,7 +242,8 @@ public class DemoTests : Session
 	[Fact]
 	public void D9_BulletImpacts()
 	{
-		Demo();
+		Demo(setup: () => Find<DemoControls>("GUI").GunModels[0].GetComponent<TommyGun_action>().bulletHoleTex
+			.SetPixels(0, 0, 32, 32, Enumerable.Repeat(new Color(0.5f, 0.5f, 0.5f), 32 * 32).ToArray(), 0));
 		Action(1);
 		Physics.Raycast(gun.bulletExit.position, gun.bulletExit.TransformDirection(0, 0, -1), out RaycastHit ground, 100, gun.bullet_layerMask);
 		Fire(4);
@@ -255,13 +257,12 @@ public class DemoTests : Session
 		GameObject target = GameObject.Find("Gangster");
 		Texture2D tex = (Texture2D)target.GetComponent<Renderer>().material.mainTexture;
 		tex.SetPixels(0, 0, 64, 64, Enumerable.Repeat(Color.white, 64 * 64).ToArray(), 0);
-		gun.bulletHoleTex.SetPixels(0, 0, 32, 32, Enumerable.Repeat(new Color(0.5f, 0.5f, 0.5f), 32 * 32).ToArray(), 0);
 		Rigidbody body = target.AddComponent<Rigidbody>();
 		Click("MAINTENANCE <<<");
 		Action();
 		Fire(4);
 		Assert.NotNull(GameObject.Find("Blood(Clone)"));
-		Assert.Equal(0.5f, tex.GetPixels(32, 32, 1, 1, 0)[0].r);
+		Assert.Equal(System.Math.Pow(0.5, DemoControls.allHits), tex.GetPixels(32, 32, 1, 1, 0)[0].r, 4);
 		Assert.Equal(1f, tex.GetPixels(2, 2, 1, 1, 0)[0].r);
 		Assert.Equal(DemoControls.allShots, DemoControls.allHits);
 		Assert.True(body.velocity.z > 0);
