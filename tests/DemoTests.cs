@@ -89,11 +89,13 @@ public class DemoTests : Session
 		Action();
 		Step(120);
 		Fire(5);
+		Find<DemoControls>("GUI").Officers.SetActive(true);
+		Input.mousePosition = new Vector3(Screen.width * 0.6f, Screen.height / 2, 0);
+		Step(10);
+		Fire(5);
+		Assert.Equal("ReactionTime: \n>>> under 1 s\n2 s\n", Text("ReactionTime"));
 		Click("MAINTENANCE <<<");
 		Action();
-		Fire(5);
-		Assert.StartsWith("ReactionTime: \n>>> under 1 s\n", Text("ReactionTime"));
-		Step(60);
 		Fire(5);
 		Assert.Equal("ReactionTime: \n>>> under 1 s\n", Text("ReactionTime"));
 	}

@@ -350,9 +350,9 @@ public class GameTests : Session
 		MInigun_Scr minigun = Find<MInigun_Scr>("Minigun");
 		Step(30);
 		Assert.Equal(100, Health.health);
-		minigun.transform.LookAt(player.transform.position);
+		(minigun.damage, minigun.transform.rotation) = (7, Quaternion.LookRotation(player.transform.position - minigun.transform.position));
 		for (int i = 0; i < 30 && Health.health == 100; i++) Step();
-		Assert.Equal((90f, 80f), (Health.health, Camera.main.fieldOfView), new Close());
+		Assert.Equal((93f, 80f), (Health.health, Camera.main.fieldOfView), new Close());
 		Assert.NotNull(GameObject.Find("Sparks(Clone)"));
 		Assert.Equal(minigun.transform, GameObject.Find("MuzzleFlash(Clone)").transform.parent);
 		GameObject glass = Put("Glass", minigun.sphere.position + minigun.sphere.forward * 2, "Glass");
