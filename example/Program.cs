@@ -1,7 +1,6 @@
 // The start: plays the host's part in place of the Unity engine. It registers the scenes, steps
 // the frames, gives the input and prints what the GUI and the HUD show as a short session goes by.
 using System;
-using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using static Host;
@@ -10,7 +9,7 @@ public static class Program
 {
 	public static void Main()
 	{
-		Engine.Reset();
+		Engine.Reset(); // an empty engine, Random seeded: each run repeats
 		Scenes.Register();
 
 		Console.WriteLine("== Gun demo ==");
@@ -18,22 +17,22 @@ public static class Program
 		Step();
 		Click("Chicago Typewriter");
 		Step();
-		GUIText Text(string name) => Find<GUIText>(name);
-		Console.WriteLine($"Gun: {Text("Name").text} ({Text("Title").text}), rounds {Text("Rounds").text}");
+		string Gui(string name) => Find<GUIText>(name).text;
+		Console.WriteLine($"Gun: {Gui("Name")} ({Gui("Title")}), rounds {Gui("Rounds")}");
 		Click(">>> ACTION MODE");
 		Input.mousePosition = new Vector3(Screen.width / 2, Screen.height / 2, 0);
 		Step(30);
 		Hold(KeyCode.Space, 20);
 		Step(10);
-		Console.WriteLine($"After a burst: rounds {Text("Rounds").text}, {Text("Accuracy").text}");
-		Console.WriteLine(Text("ReactionTime").text.TrimEnd());
+		Console.WriteLine($"After a burst: rounds {Gui("Rounds")}, {Gui("Accuracy")}");
+		Console.WriteLine(Gui("ReactionTime").TrimEnd());
 		Click("MAINTENANCE <<<");
 		Step(30);
 		TommyGun_action gun = Find<TommyGun_action>("Chicago Typewriter(Clone)");
 		ClickOn(gun.Magazine);
 		Console.WriteLine($"Magazine clicked off: mounted {gun.magazineIsMounted}");
 		ClickOn(gun.Magazine);
-		Console.WriteLine($"Magazine clicked on: mounted {gun.magazineIsMounted}, rounds {Text("Rounds").text}");
+		Console.WriteLine($"Magazine clicked on: mounted {gun.magazineIsMounted}, rounds {Gui("Rounds")}");
 
 		Console.WriteLine("== Shark game ==");
 		Engine.Load("MenuScene");

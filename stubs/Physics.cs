@@ -107,10 +107,7 @@ namespace UnityEngine
 		public Transform transform => rigidbody ? rigidbody.transform : collider.transform;
 	}
 
-	public class Collision
-	{
-		public Collider collider;
-	}
+	public class Collision { }
 
 	/// <summary>
 	/// Every collider is held as a box with rounded edges in the world: centre, axes, half extents
@@ -296,8 +293,8 @@ namespace UnityEngine
 					if (!touching || was) continue;
 					contacts.Add((a, b));
 					bool trigger = a.isTrigger || b.isTrigger;
-					Engine.Message(a.gameObject, trigger ? "OnTriggerEnter" : "OnCollisionEnter", trigger ? b : new Collision { collider = b });
-					Engine.Message(b.gameObject, trigger ? "OnTriggerEnter" : "OnCollisionEnter", trigger ? a : new Collision { collider = a });
+					Engine.Message(a.gameObject, trigger ? "OnTriggerEnter" : "OnCollisionEnter", trigger ? b : new Collision());
+					Engine.Message(b.gameObject, trigger ? "OnTriggerEnter" : "OnCollisionEnter", trigger ? a : new Collision());
 				}
 		}
 	}

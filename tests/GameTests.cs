@@ -355,6 +355,11 @@ public class GameTests : Session
 		Assert.Equal((93f, 80f), (Health.health, Camera.main.fieldOfView), new Close());
 		Assert.NotNull(GameObject.Find("Sparks(Clone)"));
 		Assert.Equal(minigun.transform, GameObject.Find("MuzzleFlash(Clone)").transform.parent);
+		GameObject crate = Put("Crate", minigun.sphere.position + minigun.sphere.forward * 2, "Movable");
+		(crate.layer, crate.AddComponent<Rigidbody>().isKinematic) = (Scenes.Targets, true);
+		Step(10);
+		Assert.False(crate.GetComponent<Rigidbody>().isKinematic);
+		Object.Destroy(crate);
 		GameObject glass = Put("Glass", minigun.sphere.position + minigun.sphere.forward * 2, "Glass");
 		glass.layer = Scenes.Targets;
 		Step(10);
