@@ -68,7 +68,7 @@ namespace UnityEngine
 			if (!received && options == SendMessageOptions.RequireReceiver) throw new MissingMethodException(name, method);
 		}
 
-		static IEnumerable<GameObject> Live => Engine.objects.Where(g => g.InScene && g.activeInHierarchy);
+		static IEnumerable<GameObject> Live => Engine.LiveObjects;
 		public static GameObject Find(string name) => name.StartsWith("/")
 			? Live.FirstOrDefault(g => g.transform.parent is null && g.name == name.Substring(1))
 			: Live.FirstOrDefault(g => g.name == name);
@@ -328,8 +328,9 @@ namespace UnityEngine
 			for (Type t = type; t != typeof(Component); t = t.BaseType) yield return t;
 		}
 
-		/// <summary>Live components of a kind: on active objects in the scene.</summary>
-		internal static IEnumerable<T> All<T>() => objects.Where(g => g.InScene && g.activeInHierarchy).SelectMany(g => g.components.OfType<T>()).ToList();
+		/// <summary>Active objects in the scene, and the components of a kind on them.</summary>
+		internal static IEnumerable<GameObject> LiveObjects => objects.Where(g => g.InScene && g.activeInHierarchy);
+		internal static IEnumerable<T> All<T>() => LiveObjects.SelectMany(g => g.components.OfType<T>()).ToList();
 
 		internal static Component Attach(GameObject g, Component c)
 		{

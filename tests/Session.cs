@@ -13,7 +13,6 @@ public abstract class Session
 		DemoControls.allShots = DemoControls.allHits = 0;
 	}
 
-	protected static Vector3 Center => new Vector3(Screen.width / 2, Screen.height / 2, 0);
 	protected static string Text(string name) => Host.Find<GUIText>(name).text;
 	protected static bool Drawn(string text) => Engine.drawn.Exists(d => d.text == text);
 	protected static bool Heard(string clip) => Engine.sounds.Exists(s => s.clip && s.clip.name == clip);
