@@ -54,13 +54,16 @@ namespace UnityEngine
 			this.height = height;
 			pixels = new Color[width * height];
 		}
-		// Rows run from the bottom up, as in Unity.
+		// Rows run from the bottom up, as in Unity; a block reaching outside the texture throws.
 		public Color[] GetPixels(int x, int y, int blockWidth, int blockHeight, int miplevel) =>
-			Enumerable.Range(0, blockWidth * blockHeight).Select(i => pixels[(y + i / blockWidth) * width + x + i % blockWidth]).ToArray();
+			Enumerable.Range(0, Inside(x, y, blockWidth, blockHeight)).Select(i => pixels[(y + i / blockWidth) * width + x + i % blockWidth]).ToArray();
 		public void SetPixels(int x, int y, int blockWidth, int blockHeight, Color[] colors, int miplevel)
 		{
+			Inside(x, y, blockWidth, blockHeight);
 			for (int i = 0; i < colors.Length; i++) pixels[(y + i / blockWidth) * width + x + i % blockWidth] = colors[i];
 		}
+		int Inside(int x, int y, int blockWidth, int blockHeight) => x >= 0 && y >= 0 && x + blockWidth <= width && y + blockHeight <= height
+			? blockWidth * blockHeight : throw new ArgumentException("The pixel block reaches outside the texture.");
 		public void Apply() { }
 	}
 

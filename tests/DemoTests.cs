@@ -268,6 +268,13 @@ public class DemoTests : Session
 		Assert.Equal(1f, tex.GetPixels(2, 2, 1, 1, 0)[0].r);
 		Assert.Equal(DemoControls.allShots, DemoControls.allHits);
 		Assert.True(body.velocity.z > 0);
+
+		// A hit near the target's edge paints the hole inside the texture and still counts.
+		target.transform.position += Vector3.right * 0.45f;
+		float rounds = gun.rpmCount + DemoControls.allShots;
+		Fire(4);
+		Assert.Equal((rounds - gun.rpmCount, DemoControls.allShots), (DemoControls.allShots, DemoControls.allHits));
+		Assert.True(tex.GetPixels(0, 32, 1, 1, 0)[0].r < 1);
 	}
 }
 

@@ -512,6 +512,7 @@ public class TommyGun_action : MonoBehaviour {
 					ParticleSystem emitter = cloneDust.GetComponent(typeof(ParticleSystem)) as ParticleSystem;
 					emitter.startColor=hitTarget.GetComponent<Renderer>().material.color;
 					emitter.GetComponent<Renderer>().material.color=hitTarget.GetComponent<Renderer>().material.color;
+					Destroy(emitter.GetComponent<Renderer>().material, 2f);//the dust's own material copy goes with the dust
 				}
 				GameObject cloneBullethole=null;
 				cloneBullethole=Instantiate(bulletHoleGround, hitPoint , Quaternion.LookRotation(hitPointNormal));
@@ -521,11 +522,11 @@ public class TommyGun_action : MonoBehaviour {
 			Destroy(cloneDust.gameObject, 2f);
 			
 			if(hitTarget.tag=="ShootingTarget") {
-				//Paint on Shooting target with bullethole
+				//Paint on Shooting target with bullethole, kept inside the texture near its edges
 				Texture2D tex = hitTarget.GetComponent<Renderer>().material.mainTexture as Texture2D;
 				var pixelUV = hitBullet.textureCoord;
-				pixelUV.x *= tex.width;
-				pixelUV.y *= tex.height;
+				pixelUV.x = Mathf.Clamp(pixelUV.x * tex.width, 16, tex.width - myTexture.width + 16);
+				pixelUV.y = Mathf.Clamp(pixelUV.y * tex.height, 16, tex.height - myTexture.height + 16);
 				lastPixels = tex.GetPixels((int)(pixelUV.x-16), (int)(pixelUV.y-16), myTexture.width, myTexture.height,0);
 				var newColorList = new Color[lastPixels.Length];
 				for (var p = 0; p < lastPixels.Length; p++) {
