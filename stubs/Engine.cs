@@ -105,6 +105,7 @@ namespace UnityEngine
 	public enum KeyCode { Space, Tab, Escape, LeftShift, C, E, F, R, S }
 	public enum ScaleMode { StretchToFill }
 	public class UnassignedReferenceException : Exception { }
+	public class MissingReferenceException : Exception { }
 
 	public class WaitForSeconds
 	{

@@ -31,7 +31,8 @@ namespace UnityEngine
 
 		public Vector3 position
 		{
-			get => parentTransform is null ? localPosition : parentTransform.TransformPoint(localPosition);
+			// Read from a destroyed object, it throws, as in Unity.
+			get => destroyed ? throw new MissingReferenceException() : parentTransform is null ? localPosition : parentTransform.TransformPoint(localPosition);
 			set => localPosition = parentTransform is null ? value : parentTransform.InverseTransformPoint(value);
 		}
 		public Quaternion rotation

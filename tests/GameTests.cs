@@ -62,12 +62,15 @@ public class GameTests : Session
 		PistolScript gun = Arm("Pistol", 1);
 		Assert.Equal("PISTOL:6/80", Hud("AmmoHUD"));
 		SharkScript shark = Find<SharkScript>("Shark");
+		(shark.enabled, shark.cansee, shark.GetComponent<Rigidbody>().velocity) = (false, true, Vector3.zero);
 		Aim(gun, shark.transform.position);
+		float distance = Vector3.Distance(gun.sphere.position, shark.transform.position);
 		Press(0);
 		Assert.Equal(5, gun.ammo);
 		Assert.True(Heard("PISTOL shot") && gun.GetComponent<Light>().enabled);
 		Assert.All(new[] { "Smoke(Clone)", "Sparks(Clone)", "Tracer(Clone)", "MuzzleFlash(Clone)", "Spurt(Clone)" }, n => Assert.NotNull(GameObject.Find(n)));
 		Assert.Equal(66, shark.health);
+		Assert.Equal((gun.knockback + 2 * (distance - 0.75f)) / 20 * Time.fixedDeltaTime, shark.GetComponent<Rigidbody>().velocity.magnitude, 2);
 		Assert.False(shark.GetComponent<Rigidbody>().isKinematic);
 		Step(5);
 		Assert.False(gun.GetComponent<Light>().enabled);
@@ -262,6 +265,18 @@ public class GameTests : Session
 		Step();
 		Assert.False(glass);
 		Assert.NotNull(GameObject.Find("GlassShards(Clone)"));
+		Replace();
+		Step(70);
+		Assert.True(Health.health < 100);
+	}
+
+	// A player that is replaced, as a reload or a duplicate's removal does, at the same place.
+	void Replace()
+	{
+		Vector3 at = player.transform.position;
+		Object.Destroy(player);
+		Step();
+		player = Scenes.MakePlayer(at);
 	}
 
 	[Fact]
@@ -299,6 +314,10 @@ public class GameTests : Session
 		(nado.t_index, nado.transform.position) = (1, nado.targets[1].position);
 		Step();
 		Assert.Equal(0, nado.t_index);
+		Time.timeScale = 0;
+		Step(600);
+		Assert.Null(GameObject.Find("Shark(Clone)"));
+		Time.timeScale = 1.2f;
 		for (int i = 0; i < 600 && !GameObject.Find("Shark(Clone)"); i++) Step();
 		GameObject shark = GameObject.Find("Shark(Clone)");
 		Assert.True(shark.GetComponent<SharkScript>().enabled);
@@ -338,6 +357,7 @@ public class GameTests : Session
 		Hold(KeyCode.F);
 		Assert.Null(GameObject.Find("GasTank"));
 		Assert.True(held.has_tank && held.GetComponent<Renderer>().enabled);
+		held.pointmake.localPosition = Vector3.forward * 1.5f;
 		Hold(KeyCode.F);
 		Assert.False(held.has_tank || held.GetComponent<Renderer>().enabled);
 		Assert.Equal(new Vector3(0, 0, 200), Find<Rigidbody>("ThrownTank(Clone)").velocity);
@@ -364,6 +384,11 @@ public class GameTests : Session
 		glass.layer = Scenes.Targets;
 		Step(10);
 		Assert.False(glass);
+
+		// A player that is replaced is found again, with its health.
+		Replace();
+		for (int i = 0; i < 30 && Health.health == 100; i++) Step();
+		Assert.Equal(93, Health.health, 0);
 	}
 
 	[Fact]
@@ -527,12 +552,18 @@ public class GameTests : Session
 		Arm("Pistol", 1);
 		Arm("AK", 2);
 		Hold(KeyCode.Tab);
+		player.transform.position = new Vector3(3, 1, 3);
 		Tagged<SaveScr>("SaveCont").SaveGame();
 		Engine.Load("Scene10");
 		Step();
 		WeaponInventory inventory = Tagged<WeaponInventory>("Gun_Save");
 		Assert.Equal(new[] { 1, 2 }, inventory.inventory);
 		Assert.Equal((2, 0, 1), (inventory.len, inventory.index, inventory.GunSel));
+		// The saved place belongs to the level it was saved in.
+		Assert.Equal(new Vector3(0, 1, 0), GameObject.FindWithTag("Player").transform.position);
+		Engine.Load("Scene9");
+		Step();
+		Assert.Equal(new Vector3(3, 1, 3), GameObject.FindWithTag("Player").transform.position);
 	}
 
 	[Fact]

@@ -114,12 +114,14 @@ public class MInigun_Scr : MonoBehaviour {
 				}
 			}
 		}
-		catch (UnassignedReferenceException)
+		catch (System.Exception e) when (e is UnassignedReferenceException || e is MissingReferenceException)
 		{
 
 			
-			// Reacquires the player when the stored reference has become unassigned.
+			// Reacquires the player and its health when the stored reference has become unassigned
+			// or destroyed.
 			player = GameObject.FindGameObjectWithTag ("Player").transform;
+			scr = player.GetComponent<Health_Scr> ();
 		}
 	}
 }

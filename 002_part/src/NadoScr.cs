@@ -19,9 +19,9 @@ public class NadoScr : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 		// About a 1% chance per frame to launch a shark while the line from 2 units above the
-		// tornado to the player is clear.
+		// tornado to the player is clear and time is not stopped.
 		if (!Physics.Linecast(transform.position + Vector3.up*2, player.position, mask_linecast) &&
-		    Random.value > 0.99)
+		    Random.value > 0.99 && Time.timeScale > 0)
 		{
 			current = (Instantiate(shark, transform.position , Quaternion.identity) as Transform);
 			current.GetComponent<Rigidbody>().isKinematic = false;

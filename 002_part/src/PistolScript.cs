@@ -238,7 +238,7 @@ if (isMoving == true){
         if (tracer != null)
         {
            Transform crhtgs = Instantiate(tracer, sphere.position, transform.rotation) as Transform;
-            crhtgs.GetComponent<Rigidbody>().AddForce(dir*900);
+            crhtgs.GetComponent<Rigidbody>().AddForce(dir.normalized*900);
         }
        RaycastHit hit;
 // Rays reach twice range, e.g. 60 units for range 30.
@@ -308,7 +308,7 @@ GetComponent<Light>().enabled = true;
         if (tracer != null)
         {
            Transform tracera = Instantiate(tracer, sphere.position, transform.rotation) as Transform;
-            tracera.GetComponent<Rigidbody>().AddForce(fire_dir*900);
+            tracera.GetComponent<Rigidbody>().AddForce(dir.normalized*900);
         }
        
 		if(Physics.Raycast(sphere.position, dir, out hit, range * 2))
@@ -321,13 +321,13 @@ GetComponent<Light>().enabled = true;
 			SharkScript sks = hit.transform.GetComponent<SharkScript>();
 			sks.is_hit = true;
 			sks.TakeDamage(damage, bonusstun);
-			hit.rigidbody.AddForce((transform.position - hit.transform.position) * (-knockback - (hit.distance * 2)));
+			hit.rigidbody.AddForce((transform.position - hit.transform.position).normalized * (-knockback - (hit.distance * 2)));
 			hit.rigidbody.AddTorque(Vector3.right * -100);
 		}
 	 if(hit.transform.tag == "Movable" && hit.rigidbody != null)
 		{
             hit.rigidbody.isKinematic = false;
-			hit.rigidbody.AddForce(fire_dir * (knockback - (hit.distance * 2)));
+			hit.rigidbody.AddForce(fire_dir.normalized * (knockback - (hit.distance * 2)));
 		}
      if(hit.transform.tag == "Tank")
         {

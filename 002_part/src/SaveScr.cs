@@ -54,6 +54,9 @@ public class SaveScr : MonoBehaviour {
 
 	public void LoadGame()
     {
+        // The position is restored only in the level it was saved in.
+        if (PlayerPrefs.GetInt("curlevel") == Application.loadedLevel)
+            player.transform.position = new Vector3(PlayerPrefs.GetFloat("posx"), PlayerPrefs.GetFloat("posy"), PlayerPrefs.GetFloat("posz"));
         // Rotation is kept as raw quaternion components.
         player.transform.rotation = new Quaternion(PlayerPrefs.GetFloat("rotx"), PlayerPrefs.GetFloat("roty"),
             PlayerPrefs.GetFloat("rotz"), PlayerPrefs.GetFloat("rotw"));

@@ -157,7 +157,7 @@ public class SharkScript : MonoBehaviour {
 			hit_place=0;
 		}
 		 }
- 		catch (UnassignedReferenceException){
+ 		catch (System.Exception e) when (e is UnassignedReferenceException || e is MissingReferenceException){
  			player=GameObject.FindGameObjectWithTag("Player").transform;
 			scr=player.GetComponent<Health_Scr>();
  		}

@@ -26,6 +26,7 @@ public class Tank_Scr : MonoBehaviour {
 				tan.GetComponent<Rigidbody>().velocity=parent.TransformDirection(Vector3.forward)*throw_force;
 				GetComponent<Renderer>().enabled=false;
 				has_tank=false;
+				return;//the same press must not pick the thrown tank up again
 			}
 		}
 		else
