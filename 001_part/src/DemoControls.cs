@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 
-using Boo.Lang.Runtime;
 using UnityScript.Lang;
 
 [System.Serializable]
@@ -50,7 +49,7 @@ public class DemoControls : UnityEngine.MonoBehaviour
 	/// </summary>
 	public virtual System.Collections.IEnumerator DisplayReactionSpeed(int param)
 	{
-		reactionsArray.Unshift(Boo.Lang.Runtime.RuntimeServices.op_Addition(reactionStrings[param], "\n"));
+		reactionsArray.Unshift(reactionStrings[param] + "\n");
 		yield return new UnityEngine.WaitForSeconds(5);
 		if (reactionsArray.length > 0)
 		{
@@ -79,11 +78,9 @@ public class DemoControls : UnityEngine.MonoBehaviour
 			reactionSpeedText.gameObject.active = false;
 			UnityEngine.GameObject[] targets = UnityEngine.GameObject.FindGameObjectsWithTag("ShootingTarget");
 			int i = 0;
-			UnityEngine.GameObject[] data = (UnityEngine.GameObject[]) targets;
-			int n = data.Length;
-			while (i < n)
+			while (i < targets.Length)
 			{
-				data[i].BroadcastMessage("ResetTarget", 0, UnityEngine.SendMessageOptions.DontRequireReceiver);
+				targets[i].BroadcastMessage("ResetTarget", 0, UnityEngine.SendMessageOptions.DontRequireReceiver);
 				i += 1;
 			}
 		}
@@ -107,8 +104,8 @@ public class DemoControls : UnityEngine.MonoBehaviour
 			SetGun(2);
 			SetScene(2);
 		}
-		// The bool cast also treats a destroyed gun as absent.
-		if (((bool) activeGun))
+		// Testing the object as a bool also treats a destroyed gun as absent.
+		if (activeGun)
 		{
 			TommyGun_action current = (TommyGun_action) activeGun.GetComponent(typeof(TommyGun_action));
 			rpmGuitext.text = current.rpmCount.ToString();
@@ -119,7 +116,7 @@ public class DemoControls : UnityEngine.MonoBehaviour
 		// "Accuracy: 75.0 %".
 		if (allHits > 0 && allShots > 0)
 		{
-			accuracyText.text = Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition("Accuracy: ", (allHits / allShots * 100).ToString("F1")), " %");
+			accuracyText.text = "Accuracy: " + (allHits / allShots * 100).ToString("F1") + " %";
 		}
 		// Caps hits at shots so the next accuracy is at most 100 %.
 		if (allHits > allShots)
@@ -136,15 +133,15 @@ public class DemoControls : UnityEngine.MonoBehaviour
 				// newline.
 				if (i == 0)
 				{
-					reactionText = Boo.Lang.Runtime.RuntimeServices.op_Addition(reactionText, Boo.Lang.Runtime.RuntimeServices.op_Addition(">>> ", ((object) reactionsArray[i]).ToString()));
+					reactionText = reactionText + ">>> " + reactionsArray[i].ToString();
 				}
 				else
 				{
-					reactionText = Boo.Lang.Runtime.RuntimeServices.op_Addition(reactionText, ((object) reactionsArray[i]).ToString());
+					reactionText = reactionText + reactionsArray[i].ToString();
 				}
 				i += 1;
 			}
-			reactionSpeedText.text = Boo.Lang.Runtime.RuntimeServices.op_Addition("ReactionTime: \n", reactionText);
+			reactionSpeedText.text = "ReactionTime: \n" + reactionText;
 		}
 	}
 	
@@ -154,13 +151,11 @@ public class DemoControls : UnityEngine.MonoBehaviour
 		UnityEngine.Camera.main.transform.parent = camSlot.transform;
 		UnityEngine.Camera.main.transform.localPosition = new UnityEngine.Vector3(0, 0, 0);
 		UnityEngine.Camera.main.transform.localRotation = UnityEngine.Quaternion.Euler(0, 0, 0);
-		if (((bool) activeGun))
+		if (activeGun)
 		{
 			UnityEngine.Object.Destroy(activeGun.gameObject);
 		}
-		UnityEngine.GameObject newGun = null;
-		newGun = (UnityEngine.GameObject) UnityEngine.Object.Instantiate(GunModels[param], new UnityEngine.Vector3(0, 0, 0), UnityEngine.Quaternion.Euler(new UnityEngine.Vector3(0, 135, 0)));
-		activeGun = newGun;
+		activeGun = UnityEngine.Object.Instantiate(GunModels[param], new UnityEngine.Vector3(0, 0, 0), UnityEngine.Quaternion.Euler(new UnityEngine.Vector3(0, 135, 0)));
 		allHits = 0;
 		allShots = 0;
 		accuracyText.text = "Accuracy: N/A";
