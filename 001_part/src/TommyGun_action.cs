@@ -115,11 +115,10 @@ public class TommyGun_action : MonoBehaviour {
 		loadActuator=false;
 	}
 	public virtual IEnumerator ResetActuator() {
-		bool fa= true;
 		P7=0;
 		triggerPulled=false;
 		yield return new WaitForSeconds(0.1f);
-		if(ShootFullAuto==fa) {
+		if(ShootFullAuto==true) {
 			ShootFullAuto=false;
 			triggered = false;
 			targetPos4 = 0.055f;
@@ -131,8 +130,7 @@ public class TommyGun_action : MonoBehaviour {
 	}
 	public virtual void PullTrigger() {
 		//Shoot
-		bool tr= true;
-		if((actuatorIsLoaded==tr && magazineIsMounted==false) || (actuatorIsLoaded==tr && rpmCount <= 0)) {//No Bullets
+		if((actuatorIsLoaded==true && magazineIsMounted==false) || (actuatorIsLoaded==true && rpmCount <= 0)) {//No Bullets
 			if(triggered == false) {
 				StartCoroutine(PlayAudio(PistolTrigger, 0f, triggerAndKnobsAudio[0], 1f));
 				triggered = true;
@@ -152,9 +150,8 @@ public class TommyGun_action : MonoBehaviour {
 		mountSight=false;
 	}
 	public virtual IEnumerator MagazineMounting() {
-		bool tr= true;
 		if(Magazine!=null) {
-			if(DrumMagazine==tr) {//Drum Magazine
+			if(DrumMagazine==true) {//Drum Magazine
 				if(Magazine.localPosition.x < 0.01f) {//Unmount Magazine
 					GameObject mainSlot = GameObject.FindWithTag("MainCamSlot");
 					Camera.main.transform.parent = mainSlot.transform;
@@ -205,9 +202,8 @@ public class TommyGun_action : MonoBehaviour {
 		}
 	}
 	public virtual IEnumerator MagazineForAction() {
-		bool tr= true;
 		//Drum Magazine
-		if(DrumMagazine==tr) targetPos1 = 0.15f;
+		if(DrumMagazine==true) targetPos1 = 0.15f;
 		else targetPos1 = -0.08f;
 
 		P1=0;
@@ -273,14 +269,13 @@ public class TommyGun_action : MonoBehaviour {
 	}
 	public virtual void Start () {
 		rpmCount=MagazineRounds;
-		myTexture=bulletHoleTex as Texture2D;
+		myTexture=bulletHoleTex;
 		pixels = myTexture.GetPixels(0, 0, myTexture.width, myTexture.height,0);
 		
 		if(RearSightIsUp==false) StartCoroutine(SightMounting());//Lower Sight
 	}
 	
 	public virtual void Update(){
-		bool tr= true;
 		Vector3 up = bulletExit.transform.TransformDirection (0, 0, -1);
 		if (Physics.Raycast (bulletExit.transform.position, up, out hitBullet, 100, bullet_layerMask.value )){
 			distanceToTarget=hitBullet.distance;
@@ -308,7 +303,7 @@ public class TommyGun_action : MonoBehaviour {
 				Transform clickedObj=hit.collider.transform;
 				//magazine
 				if(clickedObj == Magazine && mountMagazine==false ) StartCoroutine(MagazineMounting());
-				if(maintenanceMode==tr){
+				if(maintenanceMode==true){
 					if(clickedObj == FixedStock && mountFixedStock==false) StartCoroutine(FixedStockMounting());
 					if(clickedObj == HandGrip && mountHandGripZ==false && mountHandGripY==false) StartCoroutine(HandGripMounting());
 				}
@@ -318,7 +313,7 @@ public class TommyGun_action : MonoBehaviour {
 				
 				//Shoot
 				if(clickedObj == PistolTrigger ) {
-					if(magazineIsMounted==tr) ShootFullAuto=true;
+					if(magazineIsMounted==true) ShootFullAuto=true;
 					PullTrigger();
 				}
 			}
@@ -334,8 +329,7 @@ public class TommyGun_action : MonoBehaviour {
 		}
 	}
 	public virtual void FixedUpdate () {
-		bool tr=true;
-		if(ShootFullAuto==tr && magazineIsMounted==tr && rpmCount>0) {//Load Actuator
+		if(ShootFullAuto==true && magazineIsMounted==true && rpmCount>0) {//Load Actuator
 			if(Actuator.localPosition.z > 0.05f) {
 				//Load Actuator
 				P5=0;
@@ -376,9 +370,9 @@ public class TommyGun_action : MonoBehaviour {
 		}
 		
 		
-		if(Recoil==tr) {
+		if(Recoil==true) {
 			P6 += Time.deltaTime*10;
-			if(Actuator.localPosition.z < -0.023f && ShootFullAuto==tr && magazineIsMounted==tr && rpmCount>0) {
+			if(Actuator.localPosition.z < -0.023f && ShootFullAuto==true && magazineIsMounted==true && rpmCount>0) {
 				targetPos5=Mathf.Lerp(mainTransform.localPosition.z, Random.Range(-0.01f,-0.02f), P6);
 				Vector3 T5 = mainTransform.localPosition;
 				T5.z=targetPos5;
@@ -403,7 +397,7 @@ public class TommyGun_action : MonoBehaviour {
 		}//Recoil
 		
 		if(Magazine!=null) {//Magazine
-			if(DrumMagazine==tr) {
+			if(DrumMagazine==true) {
 				if(Magazine.localPosition.x < 0.01f) magazineIsMounted=true;
 				else magazineIsMounted=false;
 			}
@@ -414,7 +408,7 @@ public class TommyGun_action : MonoBehaviour {
 			
 			if(mountMagazine==true) {
 				P1 += Time.deltaTime/1.6f;
-				if(DrumMagazine==tr) {
+				if(DrumMagazine==true) {
 					Vector3 T1 = Magazine.localPosition;
 					T1.x=Mathf.Lerp(Magazine.localPosition.x, targetPos1, P1);
 					Magazine.localPosition=T1;
@@ -494,8 +488,7 @@ public class TommyGun_action : MonoBehaviour {
 	}
 	public virtual IEnumerator exitShell() {
 		//Eject Shell
-		Rigidbody cloneShell=null;
-		cloneShell=Instantiate(Shell, bulletPoint.position , bulletPoint.rotation);
+		Rigidbody cloneShell=Instantiate(Shell, bulletPoint.position , bulletPoint.rotation);
 		cloneShell.transform.parent=Actuator.transform;
 		float moveShell=cloneShell.transform.localPosition.z+0.05f;
 		Vector3 T3=cloneShell.transform.localPosition;
@@ -514,8 +507,7 @@ public class TommyGun_action : MonoBehaviour {
 					emitter.GetComponent<Renderer>().material.color=hitTarget.GetComponent<Renderer>().material.color;
 					Destroy(emitter.GetComponent<Renderer>().material, 2f);//the dust's own material copy goes with the dust
 				}
-				GameObject cloneBullethole=null;
-				cloneBullethole=Instantiate(bulletHoleGround, hitPoint , Quaternion.LookRotation(hitPointNormal));
+				GameObject cloneBullethole=Instantiate(bulletHoleGround, hitPoint , Quaternion.LookRotation(hitPointNormal));
 				Destroy(cloneBullethole.gameObject, 5f);
 			}
 			if(hitTarget.transform) cloneDust.transform.parent=hitTarget.transform;

@@ -25,10 +25,9 @@ TommyGun_action actionScript;
   }
   
  public void OnGUI(){
- bool b = true;
   
   GUI.color=Color.red;
-  if(moveByKeys==b){
+  if(moveByKeys==true){
   
    if(GUI.Button(new Rect(70,120,150,50),">>> ACTION MODE")){
    
@@ -83,14 +82,13 @@ TommyGun_action actionScript;
    
    }//action mode
    
-    if(actionScript.maintenanceMode==b){
+    if(actionScript.maintenanceMode==true){
    actionScript.Recoil=GUI.Toggle(new Rect(70,180,100,30),actionScript.Recoil," USE RECOIL");
    }
  }
   
   
     public void Update (){
-    bool b = true;
     
     P1+= Time.deltaTime*5;
   
@@ -117,7 +115,7 @@ TommyGun_action actionScript;
    }
    if(Input.GetKeyDown(KeyCode.Space)){
    
-   if(actionScript.magazineIsMounted==b){actionScript.ShootFullAuto=true;}
+   if(actionScript.magazineIsMounted==true){actionScript.ShootFullAuto=true;}
    actionScript.PullTrigger();
    }
    
@@ -146,7 +144,7 @@ TommyGun_action actionScript;
    }
    
    }
-    if(moveByKeys==b){
+    if(moveByKeys==true){
    
        float inputH= Input.GetAxis("Horizontal")*5;
        float inputV= Input.GetAxis("Vertical")*3;
@@ -156,12 +154,12 @@ TommyGun_action actionScript;
    
    
    }else{ // mouse movements 
-     if(moveByMouse==b){
+     if(moveByMouse==true){
      
      Vector2 pos = Input.mousePosition;
      
      float pos1 = 0;
-     if(actionScript.magazineIsMounted==b){
+     if(actionScript.magazineIsMounted==true){
      P2=0;
      P3+= Time.deltaTime*5;
      pos1= Mathf.Lerp(15,120,P3);
