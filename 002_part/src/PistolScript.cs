@@ -214,20 +214,19 @@ if (isMoving == true){
         can_fire = false;
         fire_place = 0;
 		ammo -= 1;
-		Vector3 rghp = new Vector3(0,0,0);
 			if(shellPoint != null){
-	Rigidbody shelI = Instantiate(shell, shellPoint.position, Quaternion.identity) as Rigidbody;
+	Rigidbody cloneShell = Instantiate(shell, shellPoint.position, Quaternion.identity);
 				// Force is divided by timeScale, so it is larger when time is slowed.
-				shelI.AddForce(transform.TransformDirection(new Vector3(1, 0, 1)) * Random.Range(200, 700) / Time.timeScale);
-				shelI.AddTorque(new Vector3(5000, 5000, 5000));
+				cloneShell.AddForce(transform.TransformDirection(new Vector3(1, 0, 1)) * Random.Range(200, 700) / Time.timeScale);
+				cloneShell.AddTorque(new Vector3(5000, 5000, 5000));
 		}
 				movepos += transform.TransformDirection(new Vector3(Random.Range(-0.6f, 0.6f), Random.Range(-0.3f, -0.6f), -1) * recoil);
-		Transform result = Instantiate (smoke, sphere.position, Quaternion.identity) as Transform;
+		Instantiate (smoke, sphere.position, Quaternion.identity);
 		if(fire_anim != string.Empty){
 		GetComponent<Animation>().Stop();
 	    GetComponent<Animation>().Play(fire_anim);
 		}
-        for (int o = 0; o < bulletspershot;o++){
+        for (int i = 0; i < bulletspershot;i++){
         dir = fire_dir;
         // Offsets are absolute per axis, so a longer fire_dir, such as an enemy vector in point
         // mode, gets a smaller angular spread.
@@ -237,15 +236,14 @@ if (isMoving == true){
 
         if (tracer != null)
         {
-           Transform crhtgs = Instantiate(tracer, sphere.position, transform.rotation) as Transform;
-            crhtgs.GetComponent<Rigidbody>().AddForce(dir.normalized*900);
+           Transform cloneTracer = Instantiate(tracer, sphere.position, transform.rotation);
+            cloneTracer.GetComponent<Rigidbody>().AddForce(dir.normalized*900);
         }
        RaycastHit hit;
 // Rays reach twice range, e.g. 60 units for range 30.
 if(Physics.Raycast(sphere.position, dir, out hit, range * 2))
 {
-        	rghp = hit.point;
-	Transform spk = (Transform)Instantiate (sparks, hit.point, Quaternion.identity);
+	Instantiate (sparks, hit.point, Quaternion.identity);
     if(hit.transform.tag == "Target")
         {
               hit.rigidbody.isKinematic = false;
@@ -266,20 +264,20 @@ if(Physics.Raycast(sphere.position, dir, out hit, range * 2))
      if(hit.transform.tag == "Tank")
         {
 			Destroy(hit.transform.gameObject);
-	 		Transform hekp = (Transform)Instantiate(explosion, hit.point, Quaternion.identity);
+	 		Instantiate(explosion, hit.point, Quaternion.identity);
 		}
 		// Glass breaks with chance damage/100, e.g. 34%. The 100f keeps the division from
 		// truncating to 0.
 		if(hit.transform.tag == "Glass" && Random.value < damage/100f){
 			Destroy(hit.transform.gameObject);
-			Transform grhtk = (Transform)Instantiate(glass_particle, hit.point, Quaternion.identity);
+			Instantiate(glass_particle, hit.point, Quaternion.identity);
 		 }
 	}
 }
 GetComponent<Light>().enabled = true;
 	if(muzzleflash != null){
-	Transform lighA = Instantiate(muzzleflash, sphere.position, transform.rotation)as Transform;
-	lighA.parent = transform;
+	Transform cloneFlash = Instantiate(muzzleflash, sphere.position, transform.rotation);
+	cloneFlash.parent = transform;
 	}
 	// Spread grows by sus_factor per shot until it reaches 0.15.
 	if(sus_cumulative < 0.15f)
@@ -297,30 +295,28 @@ GetComponent<Light>().enabled = true;
 	   ammo -= 1;
        
 		RaycastHit hit;
-		Transform smke = Instantiate (smoke, sphere.position, Quaternion.identity) as Transform;
+		Instantiate (smoke, sphere.position, Quaternion.identity);
 		movepos += transform.TransformDirection(new Vector3(Random.Range(-0.3f, 0.3f), Random.Range(-0.3f, -0.6f), -1 ) * recoil);
-	Vector3 eR = new Vector3(0,0,0);
-		for (int pk = 0; pk < bulletspershot;pk++){
+		for (int i = 0; i < bulletspershot;i++){
         dir = fire_dir;
         dir.x += Random.Range(-inaccuracyfactor - sus_cumulative , inaccuracyfactor + sus_cumulative);
         dir.y += Random.Range(-inaccuracyfactor - sus_cumulative , inaccuracyfactor + sus_cumulative);
         dir.z += Random.Range(-inaccuracyfactor - sus_cumulative , inaccuracyfactor + sus_cumulative);
         if (tracer != null)
         {
-           Transform tracera = Instantiate(tracer, sphere.position, transform.rotation) as Transform;
-            tracera.GetComponent<Rigidbody>().AddForce(dir.normalized*900);
+           Transform cloneTracer = Instantiate(tracer, sphere.position, transform.rotation);
+            cloneTracer.GetComponent<Rigidbody>().AddForce(dir.normalized*900);
         }
        
 		if(Physics.Raycast(sphere.position, dir, out hit, range * 2))
 		{
-        	eR = hit.point;
-			Transform spark = (Transform)Instantiate(sparks, hit.point, Quaternion.identity);
+			Instantiate(sparks, hit.point, Quaternion.identity);
 			if(hit.transform.tag == "Target")
         {
             hit.rigidbody.isKinematic = false;
-			SharkScript sks = hit.transform.GetComponent<SharkScript>();
-			sks.is_hit = true;
-			sks.TakeDamage(damage, bonusstun);
+			SharkScript sk = hit.transform.GetComponent<SharkScript>();
+			sk.is_hit = true;
+			sk.TakeDamage(damage, bonusstun);
 			hit.rigidbody.AddForce((transform.position - hit.transform.position).normalized * (-knockback - (hit.distance * 2)));
 			hit.rigidbody.AddTorque(Vector3.right * -100);
 		}
@@ -332,18 +328,18 @@ GetComponent<Light>().enabled = true;
      if(hit.transform.tag == "Tank")
         {
 			Destroy(hit.transform.gameObject);
-            Transform effect = (Transform)Instantiate(explosion, hit.point, Quaternion.identity);
+            Instantiate(explosion, hit.point, Quaternion.identity);
 		}
 		if(hit.transform.tag == "Glass"){
 			Destroy(hit.transform.gameObject);
-			Transform particle = (Transform)Instantiate(glass_particle, hit.point, Quaternion.identity);
+			Instantiate(glass_particle, hit.point, Quaternion.identity);
 		 }
 	}
 }
 	GetComponent<Light>().enabled = true;
 	if(muzzleflash != null){
-		Transform lighTw = Instantiate(muzzleflash, sphere.position, transform.rotation)as Transform;
-	lighTw.parent = transform;
+		Transform cloneFlash = Instantiate(muzzleflash, sphere.position, transform.rotation);
+	cloneFlash.parent = transform;
 	}
      GetComponent<Animation>().Play(fire_anim);
     }
@@ -453,7 +449,7 @@ GameObject FindClosestEnemy() {
          foreach (GameObject go in gos) {
             Vector3 diff = go.transform.position - position;
 			float curDistance = diff.sqrMagnitude;
-            if (curDistance < distance && Vector3.Angle (go.transform.position - transform.position, transform.forward) <= 10 && !Physics.Linecast (transform.position, go.transform.position, (int) mask_linecast)) {
+            if (curDistance < distance && Vector3.Angle (go.transform.position - transform.position, transform.forward) <= 10 && !Physics.Linecast (transform.position, go.transform.position, mask_linecast)) {
                 closest = go;
                 distance = curDistance;
 			}
