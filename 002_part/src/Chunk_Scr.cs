@@ -10,7 +10,7 @@ public class Chunk_Scr : MonoBehaviour {
         // Detached so the chunk moves on its own.
         transform.parent = null;
         // x and z run from -1 to 1; integer Random.Range excludes the max, so y is always 1.
-        GetComponent<Rigidbody>().AddForce((new Vector3(Random.Range(-1f, 1f), (float)Random.Range(1, 2), Random.Range(-1f, 1f))) * 2.0f * explosion_force / Time.timeScale);
+        GetComponent<Rigidbody>().AddForce((new Vector3(Random.Range(-1f, 1f), Random.Range(1, 2), Random.Range(-1f, 1f))) * 2.0f * explosion_force / Time.timeScale);
 
     }
 	

@@ -70,8 +70,8 @@ public class MInigun_Scr : MonoBehaviour {
 					
 					if (tracer!=null)
 					{
-						Transform t = (Instantiate(tracer, sphere.position, par.rotation) as Transform);
-						t.GetComponent<Rigidbody>().AddForce(dir*900);
+						Transform cloneTracer = Instantiate(tracer, sphere.position, par.rotation);
+						cloneTracer.GetComponent<Rigidbody>().AddForce(dir*900);
 					}
 					
 					// Hits are resolved by this raycast, 100 units long; the tracer is only
@@ -80,7 +80,7 @@ public class MInigun_Scr : MonoBehaviour {
 					{
 						hitpoint = hit.point;
 						
-						Transform s = Instantiate(sparks, hit.point, Quaternion.identity) as Transform;
+						Instantiate(sparks, hit.point, Quaternion.identity);
 						
 						if (hit.transform.tag == "Player")
 						{
@@ -100,16 +100,16 @@ public class MInigun_Scr : MonoBehaviour {
 						if (hit.transform.tag == "Glass")
 						{
 							Destroy(hit.transform.gameObject);
-							Transform p = Instantiate(glass_particle, hit.point, Quaternion.identity) as Transform;
+							Instantiate(glass_particle, hit.point, Quaternion.identity);
 						}
 
 					}
 					
 					if (muzzleflash!=null)
 					{
-						Transform o = (Instantiate(muzzleflash,sphere.position,par.rotation) as Transform);
+						Transform cloneFlash = Instantiate(muzzleflash,sphere.position,par.rotation);
 						// Parenting keeps the flash at the muzzle while the turret turns.
-						o.parent = transform;
+						cloneFlash.parent = transform;
 					}
 				}
 			}

@@ -23,7 +23,7 @@ public class NadoScr : MonoBehaviour {
 		if (!Physics.Linecast(transform.position + Vector3.up*2, player.position, mask_linecast) &&
 		    Random.value > 0.99 && Time.timeScale > 0)
 		{
-			current = (Instantiate(shark, transform.position , Quaternion.identity) as Transform);
+			current = Instantiate(shark, transform.position , Quaternion.identity);
 			current.GetComponent<Rigidbody>().isKinematic = false;
 			SharkScript scr = current.GetComponent<SharkScript>();
 			scr.enabled = true;

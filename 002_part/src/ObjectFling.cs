@@ -21,7 +21,7 @@ public class ObjectFling : MonoBehaviour {
 			// The range ends just below Length, so flooring gives every index: Length 3 gives 0, 1
 			// or 2.
 			int r = System.Convert.ToInt16 (Mathf.Floor(Random.Range(0f, objs.Length - 0.1f)));
-			Transform o = Instantiate(objs[r], transform.position, Quaternion.identity) as Transform;
+			Transform o = Instantiate(objs[r], transform.position, Quaternion.identity);
 			// Thrown at 30 toward the player plus 15 upward; the integer sideways jitter is -5 to
 			// 4.
 			o.GetComponent<Rigidbody>().velocity = ((player.position - transform.position).normalized*30) +  new Vector3(Random.Range(-5,5),15,Random.Range(-5,5));

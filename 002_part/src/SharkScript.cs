@@ -96,7 +96,7 @@ public class SharkScript : MonoBehaviour {
 			if(hit.transform.tag=="Glass")
 			{
 				Destroy(hit.transform.gameObject);
-				Transform gl=Instantiate(glass_particle,hit.point,Quaternion.identity) as Transform;
+				Instantiate(glass_particle,hit.point,Quaternion.identity);
 			}
 		}
 		

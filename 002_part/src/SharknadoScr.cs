@@ -18,9 +18,9 @@ public class SharknadoScr : MonoBehaviour {
 		if(health<=0)
 		{
 			GameObject.FindGameObjectWithTag("AlertTex").GetComponent<Text>().text="SHARKNADO DESTROYED!";
-			Transform boom=Instantiate(BOOM,transform.position,Quaternion.identity) as Transform;
-			Transform tex=Instantiate(text2);
-			tex.SetParent(GameObject.FindGameObjectWithTag("Canvass").transform, false);
+			Instantiate(BOOM,transform.position,Quaternion.identity);
+			Transform cloneText=Instantiate(text2);
+			cloneText.SetParent(GameObject.FindGameObjectWithTag("Canvass").transform, false);
 			
 			Destroy(gameObject);
 		}

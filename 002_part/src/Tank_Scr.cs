@@ -22,8 +22,8 @@ public class Tank_Scr : MonoBehaviour {
 			transform.position=Vector3.Lerp(transform.position,point1.position,10*Time.deltaTime);
 			if(Input.GetKeyDown(KeyCode.F))
 			{
-				Transform tan=Instantiate(tank_rigid,pointmake.position,transform.rotation) as Transform;
-				tan.GetComponent<Rigidbody>().velocity=parent.TransformDirection(Vector3.forward)*throw_force;
+				Transform cloneTank=Instantiate(tank_rigid,pointmake.position,transform.rotation);
+				cloneTank.GetComponent<Rigidbody>().velocity=parent.TransformDirection(Vector3.forward)*throw_force;
 				GetComponent<Renderer>().enabled=false;
 				has_tank=false;
 				return;//the same press must not pick the thrown tank up again
