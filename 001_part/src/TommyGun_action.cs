@@ -64,11 +64,11 @@ public class TommyGun_action : MonoBehaviour {
 	private float targetPos4=0;
 	
 	private float P6=0;
-	private float targetPos5=0;
+	private float recoilValue=0;
 	
 	private bool triggerPulled=false;
 	private float P7=0;
-	private float targetRotation2=0;
+	private float triggerAngle=0;
 	private bool triggered=false;
 	public int rpmCount=0;
 	
@@ -373,25 +373,25 @@ public class TommyGun_action : MonoBehaviour {
 		if(Recoil==true) {
 			P6 += Time.deltaTime*10;
 			if(Actuator.localPosition.z < -0.023f && ShootFullAuto==true && magazineIsMounted==true && rpmCount>0) {
-				targetPos5=Mathf.Lerp(mainTransform.localPosition.z, Random.Range(-0.01f,-0.02f), P6);
+				recoilValue=Mathf.Lerp(mainTransform.localPosition.z, Random.Range(-0.01f,-0.02f), P6);
 				Vector3 T5 = mainTransform.localPosition;
-				T5.z=targetPos5;
+				T5.z=recoilValue;
 				mainTransform.localPosition=T5;
 				//Recoil
-				targetPos5=Mathf.Lerp(mainTransform.localEulerAngles.x, Random.Range(0.25f,1f), P6/5);//Jumping
+				recoilValue=Mathf.Lerp(mainTransform.localEulerAngles.x, Random.Range(0.25f,1f), P6/5);//Jumping
 				Vector3 T6 = mainTransform.localEulerAngles;
-				T6.x=targetPos5;
+				T6.x=recoilValue;
 				mainTransform.localEulerAngles=T6;
 			}
 			else {
-				targetPos5=Mathf.Lerp(mainTransform.localPosition.z, 0, P6/10);
+				recoilValue=Mathf.Lerp(mainTransform.localPosition.z, 0, P6/10);
 				Vector3 T5 = mainTransform.localPosition;
-				T5.z=targetPos5;
+				T5.z=recoilValue;
 				mainTransform.localPosition=T5;
 				//Recoil
-				targetPos5=Mathf.Lerp(mainTransform.localEulerAngles.x, 0, P6/10);//Jumping
+				recoilValue=Mathf.Lerp(mainTransform.localEulerAngles.x, 0, P6/10);//Jumping
 				Vector3 T6 = mainTransform.localEulerAngles;
-				T6.x=targetPos5;
+				T6.x=recoilValue;
 				mainTransform.localEulerAngles=T6;
 			}
 		}//Recoil
@@ -456,16 +456,16 @@ public class TommyGun_action : MonoBehaviour {
 		//PistolTrigger
 		if(triggerPulled==true) {
 			P7 += Time.deltaTime*5;//Activating
-			targetRotation2=Mathf.Lerp(PistolTrigger.localEulerAngles.x, 345, P7);
+			triggerAngle=Mathf.Lerp(PistolTrigger.localEulerAngles.x, 345, P7);
 			Vector3 T7 = PistolTrigger.localEulerAngles;
-			T7.x=targetRotation2;
+			T7.x=triggerAngle;
 			PistolTrigger.localEulerAngles=T7;
 		}
 		else {
 			P7 += Time.deltaTime*5;//Reactivating
-			targetRotation2=Mathf.Lerp(PistolTrigger.localEulerAngles.x, 359, P7);
+			triggerAngle=Mathf.Lerp(PistolTrigger.localEulerAngles.x, 359, P7);
 			Vector3 T7 = PistolTrigger.localEulerAngles;
-			T7.x=targetRotation2;
+			T7.x=triggerAngle;
 			PistolTrigger.localEulerAngles=T7;
 		}
 		
